@@ -131,6 +131,7 @@ namespace ProcessKiller
 		public void InitializeSearch()
 		{
 			searchDialog = new SearchDialog();
+			searchDialog.SearchText.KeyDown += new KeyEventHandler(mnuSearchText_KeyDown);
 			searchDialog.Opacity = transparent.Value / 100d;
 		}
 
@@ -339,9 +340,9 @@ namespace ProcessKiller
 		{
 			if (exe.EndsWith(".exe")||exe.EndsWith(".lnk"))
 			{
-				// Assumes the path contains a backslash. With no backslash, LastIndexOf is -1 and
-				// Substring throws.
-				exe = exe.Substring((exe.LastIndexOf("\\"))).Replace("\\", "");
+				// Keeps what follows the last backslash or slash, or the whole path if it has
+				// neither.
+				exe = exe.Substring(exe.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
 				exe = exe.Substring(0, exe.Length - 4);
 				return exe;
 			}
