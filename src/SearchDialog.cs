@@ -1,55 +1,67 @@
 using System;
+using System.Diagnostics;
+using System.Web;
 using System.Windows.Forms;
 
 namespace ProcessKiller
 {
 	/// <summary>
-	/// The Google search box that the "Show Search Dialog" checkbox shows and hides. ProcessForm
-	/// hands Enter in SearchText to the same handler as the tray menu's search box.
+	/// The Google search box that the "Show Search Dialog" checkbox shows and hides.
 	/// </summary>
 	public class SearchDialog : System.Windows.Forms.Form
 	{
-		private System.Windows.Forms.ToolStrip toolStrip;
-		public System.Windows.Forms.ToolStripTextBox SearchText;
+		public System.Windows.Forms.TextBox SearchText;
 
 		public SearchDialog()
 		{
 			InitializeComponent();
 		}
 
+		/// <summary>
+		/// Pressing Enter opens the same Google search as the tray menu's search box.
+		/// </summary>
+		private void SearchText_KeyDown(object sender, KeyEventArgs e)
+		{
+			if (e.KeyCode == Keys.Return)
+			{
+				if (!String.IsNullOrEmpty(SearchText.Text))
+				{
+					Process p = new Process();
+					try
+					{
+						p.StartInfo.FileName = "http://www.google.com/search?q=" + HttpUtility.UrlEncodeUnicode(SearchText.Text);
+						p.Start();
+					}
+					catch (Exception exc)
+					{
+						exc.ToString();
+					}
+				}
+				else { MessageBox.Show("Please key in search query"); }
+			}
+		}
+
 		#region Windows Form Designer generated code
 		private void InitializeComponent()
 		{
-			this.toolStrip = new System.Windows.Forms.ToolStrip();
-			this.SearchText = new System.Windows.Forms.ToolStripTextBox();
-			this.toolStrip.SuspendLayout();
+			this.SearchText = new System.Windows.Forms.TextBox();
 			this.SuspendLayout();
-			// 
-			// toolStrip
-			// 
-			this.toolStrip.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.toolStrip.GripStyle = System.Windows.Forms.ToolStripGripStyle.Hidden;
-			this.toolStrip.Items.Add(this.SearchText);
-			this.toolStrip.Name = "toolStrip";
 			// 
 			// SearchText
 			// 
-			this.SearchText.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+			this.SearchText.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.SearchText.Name = "SearchText";
-			this.SearchText.Size = new System.Drawing.Size(220, 21);
-			this.SearchText.ToolTipText = "Type and press Enter to search Google";
+			this.SearchText.TabIndex = 0;
+			this.SearchText.KeyDown += new System.Windows.Forms.KeyEventHandler(this.SearchText_KeyDown);
 			// 
 			// SearchDialog
 			// 
-			this.ClientSize = new System.Drawing.Size(232, 27);
+			this.ClientSize = new System.Drawing.Size(232, 20);
 			this.ControlBox = false;
-			this.Controls.Add(this.toolStrip);
-			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
+			this.Controls.Add(this.SearchText);
 			this.Name = "SearchDialog";
 			this.ShowInTaskbar = false;
-			this.Text = "Search";
-			this.toolStrip.ResumeLayout(false);
-			this.toolStrip.PerformLayout();
+			this.Text = "Google Search";
 			this.ResumeLayout(false);
 			this.PerformLayout();
 		}
