@@ -131,7 +131,6 @@ namespace ProcessKiller
 		public void InitializeSearch()
 		{
 			searchDialog = new SearchDialog();
-			searchDialog.SearchText.KeyDown += new KeyEventHandler(mnuSearchText_KeyDown);
 			searchDialog.Opacity = transparent.Value / 100d;
 		}
 
@@ -165,6 +164,12 @@ namespace ProcessKiller
 		/// </summary>
 		public void InitializeNotifyMenu()
 		{
+			// Disposing the old items, not only clearing them, also ends the old search box,
+			// which Mono would still paint, and fail on, once it has no menu.
+			while (notifyIcon.ContextMenuStrip.Items.Count > 0)
+			{
+				notifyIcon.ContextMenuStrip.Items[0].Dispose();
+			}
 			// Clearing first keeps items from piling up each time the menu is rebuilt.
 			notifyIcon.ContextMenuStrip.Items.Clear();
 			
@@ -264,7 +269,15 @@ namespace ProcessKiller
 			ArrayList processes = new ArrayList(RunningProcesses.Length);
 			foreach (Process p in RunningProcesses)
 			{
-				processes.Add(p.ProcessName);
+				// Under Mono the name is read only when asked for, so a process that has exited
+				// since the snapshot throws here; it is left out of the menu.
+				try
+				{
+					processes.Add(p.ProcessName);
+				}
+				catch (InvalidOperationException)
+				{
+				}
 			}
 			processes.Sort();
 			foreach (String s in processes)
