@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
 using System.Windows.Forms;
 using NUnit.Framework;
 
@@ -105,6 +106,21 @@ namespace ProcessKiller.Tests
 		}
 
 		[Test]
+		public void TheMenuIsRebuiltAfterItWasShown()
+		{
+			Exception thrown = null;
+			ThreadExceptionEventHandler failed = delegate(object sender, ThreadExceptionEventArgs e) { thrown = e.Exception; };
+			Application.ThreadException += failed;
+			form.ContextMenuStrip.Show(form, 10, 10);
+			Application.DoEvents();
+			form.ContextMenuStrip.Close();
+			form.InitializeNotifyMenu();
+			Application.DoEvents();
+			Application.ThreadException -= failed;
+			Assert.IsNull(thrown);
+		}
+
+		[Test]
 		public void KillEndsEveryProcessOfItsName()
 		{
 			Process first = ProgramTests.StartNamed(folder, "jugglerkilltest");
@@ -127,7 +143,7 @@ namespace ProcessKiller.Tests
 
 			bool asked = false;
 			Answer(delegate(Form message) { asked = true; message.Close(); });
-			typeof(ToolStripTextBox).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(search.SearchText, new object[] { new KeyEventArgs(Keys.Return) });
+			typeof(TextBox).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(search.SearchText, new object[] { new KeyEventArgs(Keys.Return) });
 			Assert.IsTrue(asked, "an empty search box did not ask for a query");
 		}
 
