@@ -15,8 +15,7 @@ namespace ProcessKiller.Tests
 		{
 			string path = Path.Combine(folder, name);
 			File.Copy("/bin/sleep", path, true);
-			Process p = Process.Start(new ProcessStartInfo(path, "60") { UseShellExecute = false });
-			return p;
+			return Process.Start(new ProcessStartInfo(path, "60") { UseShellExecute = false });
 		}
 
 		public static string Folder()
