@@ -70,10 +70,18 @@ namespace ProcessKiller
 			InitializeSearch();
 
 			// Reopens the last saved or loaded file, if it still exists. This must come after
-			// ProfileList is created, because loading fills it.
+			// ProfileList is created, because loading fills it. A file that cannot be read is
+			// reported, and the window opens without it.
 			if (!String.IsNullOrEmpty((String)Settings.Default["LastSavedFilePath"]) && File.Exists((String)Settings.Default["LastSavedFilePath"]))
 			{
-				LoadFromSerializeFile((String)Settings.Default["LastSavedFilePath"]);
+				try
+				{
+					LoadFromSerializeFile((String)Settings.Default["LastSavedFilePath"]);
+				}
+				catch (Exception exc)
+				{
+					MessageBox.Show(exc.Message);
+				}
 			}
 
 			if (Settings.Default["MinimizeTaskIcon"] != null)
@@ -1099,7 +1107,7 @@ namespace ProcessKiller
 
 		/// <summary>
 		/// Replaces every profile with the file's contents and then rebuilds both list boxes. The
-		/// file handle is released only when deserializing succeeds.
+		/// file handle is released whether or not deserializing succeeds.
 		/// </summary>
 		public void LoadFromSerializeFile(String filename)
 		{
@@ -1109,10 +1117,15 @@ namespace ProcessKiller
 			bf.Binder = new ProfileFileBinder();
 			Stream stream = new FileStream(filename, FileMode.Open);
 			// The cast expects the root of the file to be a Hashtable. Any other root throws
-			// InvalidCastException before the stream is closed. Called from the constructor, that
-			// exception reaches the caller of the constructor.
-			ConvertFromFile((Hashtable)bf.Deserialize(stream));
-			stream.Close();
+			// InvalidCastException to the caller, which reports it.
+			try
+			{
+				ConvertFromFile((Hashtable)bf.Deserialize(stream));
+			}
+			finally
+			{
+				stream.Close();
+			}
 			LoadFromFile();
 		}
 

@@ -50,6 +50,12 @@ namespace ProcessKiller.Tests
 			Assert.AreEqual(new string[] { "Process", "Configuration" }, Find<TabControl>("tabControl").TabPages.Cast<TabPage>().Select(p => p.Text).ToArray());
 			Assert.AreEqual(new object[] { "Office" }, Find<ListBox>("Profile").Items.Cast<object>().ToArray());
 			Assert.AreEqual(new object[] { "www.example.com" }, Find<ListBox>("ProcessList").Items.Cast<object>().ToArray());
+
+			File.WriteAllText(path, "not a profile file");
+			form.Dispose();
+			Answer(Close);
+			form = Open();
+			Assert.AreEqual(0, Find<ListBox>("Profile").Items.Count);
 		}
 
 		[Test]
