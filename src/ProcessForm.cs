@@ -316,13 +316,18 @@ namespace ProcessKiller
 					ToolStripMenuItem itemList = new ToolStripMenuItem();
 					itemList.Text = processName;
 					// Only .exe and .lnk paths are asked for a shell icon. Websites and other
-					// paths get no image.
+					// paths get no image, and so does a file the shell cannot find. The image is
+					// a copy, so the shell's icon handle is destroyed at once.
 					if (p.StartInfo.FileName.ToLower().EndsWith(".exe")||p.StartInfo.FileName.ToLower().EndsWith(".lnk"))
 					{
 						SHFILEINFO info = new SHFILEINFO();
 						Win32.SHGetFileInfo(p.StartInfo.FileName, 0, ref info, (uint)Marshal.SizeOf(info), (uint)(Win32.SHGFI_ICON | Win32.SHGFI_SMALLICON));
-						Icon icon = Icon.FromHandle(info.hIcon);
-						itemList.Image = icon.ToBitmap();
+						if (info.hIcon != IntPtr.Zero)
+						{
+							Icon icon = Icon.FromHandle(info.hIcon);
+							itemList.Image = icon.ToBitmap();
+							Win32.DestroyIcon(info.hIcon);
+						}
 					}
 					itemList.ToolTipText = p.StartInfo.FileName;
 					itemList.Click += new EventHandler(mnuProcessItem_Click);

@@ -25,6 +25,9 @@ namespace ProcessKiller
 
 		[DllImport("shell32.dll")]
 		public static extern IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes, ref SHFILEINFO psfi, uint cbSizeFileInfo, uint uFlags);
+
+		[DllImport("user32.dll")]
+		public static extern bool DestroyIcon(IntPtr hIcon);
 	}
 
 	public class SetWindowFocus
