@@ -842,8 +842,8 @@ namespace ProcessKiller
 
 		/// <summary>
 		/// The parent menu item's text is the profile name, which is used as the ProfileList key.
-		/// Start throws if a path no longer exists, and there is no catch here, so later items do
-		/// not start.
+		/// An item that cannot start, such as a path that no longer exists, shows its error and
+		/// the later items still start.
 		/// </summary>
 		private void mnuStart_Click(object sender, EventArgs e)
 		{
@@ -856,7 +856,14 @@ namespace ProcessKiller
 				for (int i = 0; i < alist.Count; i++)
 				{
 					Process p = (Process)alist[i];
-					p.Start();
+					try
+					{
+						p.Start();
+					}
+					catch (Exception exc)
+					{
+						MessageBox.Show(exc.Message);
+					}
 				}
 			}
 		}
@@ -1001,7 +1008,7 @@ namespace ProcessKiller
 					}
 					catch (Exception exc)
 					{
-						exc.ToString();
+						MessageBox.Show(exc.Message);
 					}
 
 				}
@@ -1018,6 +1025,7 @@ namespace ProcessKiller
 					if (ProcessList.Items.Contains(webdialog.WebSite.Text))
 					{
 						MessageBox.Show(this, "Website already exists for this profile");
+						webdialog.Dispose();
 						return;
 					}
 					string key = (string)Profile.Items[Profile.SelectedIndex];
@@ -1038,9 +1046,9 @@ namespace ProcessKiller
 					}
 			
 					ProcessList.Items.Add(webdialog.WebSite.Text);
-					webdialog.Dispose();
 					this.InitializeNotifyMenu();
 				}
+				webdialog.Dispose();
 
 			}
 			else

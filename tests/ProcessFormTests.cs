@@ -94,6 +94,7 @@ namespace ProcessKiller.Tests
 			Process item = LoadScript();
 			ToolStripMenuItem entry = Menu("Work", "jugglertest");
 			Assert.IsNotNull(entry.Image, "no shell icon");
+			Answer(Close);
 			Menu("Work", "Start All").PerformClick();
 			Assert.IsFalse(item.HasExited);
 			Menu("Work", "End All").PerformClick();
@@ -202,12 +203,12 @@ namespace ProcessKiller.Tests
 		}
 
 		/// <summary>
-		/// Writes a profile file holding one profile, Work, with the given item.
+		/// Writes a profile file holding one profile, Work, with the given items.
 		/// </summary>
-		private string Write(object item)
+		private string Write(params object[] items)
 		{
 			Hashtable table = new Hashtable();
-			table.Add("Work", new ArrayList(new object[] { item }));
+			table.Add("Work", new ArrayList(items));
 			string path = Path.Combine(folder, "profiles.juggler");
 			using (Stream stream = File.Create(path))
 			{
@@ -217,16 +218,17 @@ namespace ProcessKiller.Tests
 		}
 
 		/// <summary>
-		/// Loads a profile Work whose item is a small executable script, and rebuilds the menu.
+		/// Loads a profile Work whose items are a path that no longer exists and a small executable
+		/// script, and rebuilds the menu.
 		/// </summary>
 		private Process LoadScript()
 		{
 			string script = Path.Combine(folder, "jugglertest.exe");
 			File.WriteAllText(script, "#!/bin/sh\nexec sleep 60\n");
 			Process.Start("chmod", "+x " + script).WaitForExit();
-			form.LoadFromSerializeFile(Write(script));
+			form.LoadFromSerializeFile(Write(Path.Combine(folder, "gone.exe"), script));
 			form.InitializeNotifyMenu();
-			return (Process)((ArrayList)form.ProfileList["Work"])[0];
+			return (Process)((ArrayList)form.ProfileList["Work"])[1];
 		}
 
 		/// <summary>
