@@ -1152,13 +1152,13 @@ namespace ProcessKiller
 			Hashtable table = new Hashtable(this.ProfileList.Count);
 			foreach (DictionaryEntry entry in ProfileList)
 			{
-				ArrayList list = new ArrayList();
-				ArrayList list2 = (ArrayList)entry.Value;
-				foreach(Process p in list2)
+				ArrayList paths = new ArrayList();
+				ArrayList processes = (ArrayList)entry.Value;
+				foreach(Process p in processes)
 				{
-					list.Add(p.StartInfo.FileName);
+					paths.Add(p.StartInfo.FileName);
 				}
-				table.Add((String)entry.Key, list);
+				table.Add((String)entry.Key, paths);
 			}
 			return table;
 		}
@@ -1168,22 +1168,22 @@ namespace ProcessKiller
 		/// only the profiles read so far. Each path becomes a new, never-started Process. A
 		/// non-string element in a list throws InvalidCastException.
 		/// </summary>
-		private void ConvertFromFile(Hashtable ht)
+		private void ConvertFromFile(Hashtable table)
 		{
 			ProfileList.Clear();
-			foreach (DictionaryEntry entry in ht)
+			foreach (DictionaryEntry entry in table)
 			{
-				ArrayList l2 = new ArrayList();
-				ArrayList l = (ArrayList)entry.Value;
-				foreach(String s in l)
+				ArrayList processes = new ArrayList();
+				ArrayList paths = (ArrayList)entry.Value;
+				foreach(String s in paths)
 				{
 					Process p = new Process();
 					p.StartInfo.FileName = s;
 					p.EnableRaisingEvents = true;
-					l2.Add(p);
+					processes.Add(p);
 				}
 
-				ProfileList.Add((String)entry.Key, l2);
+				ProfileList.Add((String)entry.Key, processes);
 			}
 		}
 
