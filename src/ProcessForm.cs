@@ -270,30 +270,30 @@ namespace ProcessKiller
 		/// </summary>
 		public void BuildKillMenu()
 		{
-			ToolStripMenuItem mnuTemp = new ToolStripMenuItem();
-			mnuTemp.Text = "Kill";
-			mnuTemp.Image = Resources.stop.ToBitmap();
-			notifyIcon.ContextMenuStrip.Items.Add(mnuTemp);
-			ArrayList processes = new ArrayList(RunningProcesses.Length);
+			ToolStripMenuItem mnuKill = new ToolStripMenuItem();
+			mnuKill.Text = "Kill";
+			mnuKill.Image = Resources.stop.ToBitmap();
+			notifyIcon.ContextMenuStrip.Items.Add(mnuKill);
+			ArrayList processNames = new ArrayList(RunningProcesses.Length);
 			foreach (Process p in RunningProcesses)
 			{
 				// Under Mono the name is read only when asked for, so a process that has exited
 				// since the snapshot throws here; it is left out of the menu.
 				try
 				{
-					processes.Add(p.ProcessName);
+					processNames.Add(p.ProcessName);
 				}
 				catch (InvalidOperationException)
 				{
 				}
 			}
-			processes.Sort();
-			foreach (String s in processes)
+			processNames.Sort();
+			foreach (String s in processNames)
 			{
-				ToolStripMenuItem process = new ToolStripMenuItem();
-				process.Text = s;
-				process.Click += new EventHandler(mnuKill_Click);
-				mnuTemp.DropDownItems.Add(process);
+				ToolStripMenuItem mnuProcess = new ToolStripMenuItem();
+				mnuProcess.Text = s;
+				mnuProcess.Click += new EventHandler(mnuKill_Click);
+				mnuKill.DropDownItems.Add(mnuProcess);
 			}
 		}
 
@@ -303,9 +303,9 @@ namespace ProcessKiller
 		/// </summary>
 		public void BuildContextMenu(string text)
 		{
-			ToolStripMenuItem mnuTemp = new ToolStripMenuItem();
-			mnuTemp.Text = text;
-			notifyIcon.ContextMenuStrip.Items.Add(mnuTemp);
+			ToolStripMenuItem mnuProfile = new ToolStripMenuItem();
+			mnuProfile.Text = text;
+			notifyIcon.ContextMenuStrip.Items.Add(mnuProfile);
 			ArrayList alist = (ArrayList)ProfileList[text];
 			if (alist != null)
 			{
@@ -313,8 +313,8 @@ namespace ProcessKiller
 				foreach (Process p in alist)
 				{
 					String processName = GetExecutableName(p.StartInfo.FileName);
-					ToolStripMenuItem itemList = new ToolStripMenuItem();
-					itemList.Text = processName;
+					ToolStripMenuItem mnuProcessItem = new ToolStripMenuItem();
+					mnuProcessItem.Text = processName;
 					// Only .exe and .lnk paths are asked for a shell icon. Websites and other
 					// paths get no image, and so does a file the shell cannot find. The image is
 					// a copy, so the shell's icon handle is destroyed at once.
@@ -325,33 +325,33 @@ namespace ProcessKiller
 						if (info.hIcon != IntPtr.Zero)
 						{
 							Icon icon = Icon.FromHandle(info.hIcon);
-							itemList.Image = icon.ToBitmap();
+							mnuProcessItem.Image = icon.ToBitmap();
 							Win32.DestroyIcon(info.hIcon);
 						}
 					}
-					itemList.ToolTipText = p.StartInfo.FileName;
-					itemList.Click += new EventHandler(mnuProcessItem_Click);
-					mnuTemp.DropDown.Items.Add(itemList);
+					mnuProcessItem.ToolTipText = p.StartInfo.FileName;
+					mnuProcessItem.Click += new EventHandler(mnuProcessItem_Click);
+					mnuProfile.DropDown.Items.Add(mnuProcessItem);
 				}
 			}
 			{
-				ToolStripMenuItem item = new ToolStripMenuItem();
-				item.Text = "Start All";
-				item.Click += new EventHandler(mnuStart_Click);
-				item.Image = Resources.launch.ToBitmap();
-				mnuTemp.DropDownItems.Add(item);
+				ToolStripMenuItem mnuStart = new ToolStripMenuItem();
+				mnuStart.Text = "Start All";
+				mnuStart.Click += new EventHandler(mnuStart_Click);
+				mnuStart.Image = Resources.launch.ToBitmap();
+				mnuProfile.DropDownItems.Add(mnuStart);
 				{
-					ToolStripMenuItem item2 = new ToolStripMenuItem();
-					item2.Text = "Close All";
-					item2.Click += new EventHandler(mnuClose_Click);
-					item2.Image = Resources.stop.ToBitmap();
-					mnuTemp.DropDownItems.Add(item2);
+					ToolStripMenuItem mnuClose = new ToolStripMenuItem();
+					mnuClose.Text = "Close All";
+					mnuClose.Click += new EventHandler(mnuClose_Click);
+					mnuClose.Image = Resources.stop.ToBitmap();
+					mnuProfile.DropDownItems.Add(mnuClose);
 					{
-						ToolStripMenuItem item3 = new ToolStripMenuItem();
-						item3.Text = "End All";
-						item3.Click += new EventHandler(mnuEnd_Click);
-						item3.Image = Resources.exit.ToBitmap();
-						mnuTemp.DropDownItems.Add(item3);
+						ToolStripMenuItem mnuEnd = new ToolStripMenuItem();
+						mnuEnd.Text = "End All";
+						mnuEnd.Click += new EventHandler(mnuEnd_Click);
+						mnuEnd.Image = Resources.exit.ToBitmap();
+						mnuProfile.DropDownItems.Add(mnuEnd);
 					}
 				}
 			}
