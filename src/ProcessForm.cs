@@ -220,7 +220,7 @@ namespace ProcessKiller
 			{
 				foreach (DictionaryEntry entry in ProfileList)
 				{
-					Profile.Items.Add((String)entry.Key);
+					Profile.Items.Add(entry.Key);
 					ArrayList alist = (ArrayList)entry.Value;
 					foreach (Process p in alist)
 					{
@@ -245,11 +245,7 @@ namespace ProcessKiller
 				if (!String.IsNullOrEmpty(s.Text))
 				{
 					Process p = new Process();
-					String url = "http://www.google.com/search?q=";
-					String search = s.Text;
-					
-					search = HttpUtility.UrlEncodeUnicode(search);
-					url += search;
+					String url = "http://www.google.com/search?q=" + HttpUtility.UrlEncodeUnicode(s.Text);
 					try
 					{
 						p.StartInfo.FileName = url;
@@ -321,7 +317,7 @@ namespace ProcessKiller
 					if (p.StartInfo.FileName.ToLower().EndsWith(".exe")||p.StartInfo.FileName.ToLower().EndsWith(".lnk"))
 					{
 						SHFILEINFO info = new SHFILEINFO();
-						Win32.SHGetFileInfo(p.StartInfo.FileName, 0, ref info, (uint)Marshal.SizeOf(info), (uint)(Win32.SHGFI_ICON | Win32.SHGFI_SMALLICON));
+						Win32.SHGetFileInfo(p.StartInfo.FileName, 0, ref info, (uint)Marshal.SizeOf(info), Win32.SHGFI_ICON | Win32.SHGFI_SMALLICON);
 						if (info.hIcon != IntPtr.Zero)
 						{
 							Icon icon = Icon.FromHandle(info.hIcon);
@@ -1158,7 +1154,7 @@ namespace ProcessKiller
 				{
 					paths.Add(p.StartInfo.FileName);
 				}
-				table.Add((String)entry.Key, paths);
+				table.Add(entry.Key, paths);
 			}
 			return table;
 		}
